@@ -27,7 +27,7 @@ namespace SelroTro.Komponenty.TreeList
         public ListView.ColumnHeaderCollection Columns => ListView.Columns;
         public ContainerListViewItemCollection Items { get; }
         public List<ContainerListViewItem> CheckedItems => Items.Where(i => i.Checked).ToList();
-        public List<ContainerListViewItem> SelectedItems => Items.Where(i => i.Selected).ToList();
+        public List<ContainerListViewItem> SelectedItems => ListView.SelectedItems.Cast<ListViewItem>().Select(i => (ContainerListViewItem)i.Tag).ToList();
 
         public void BeginUpdate()
         {
@@ -99,12 +99,10 @@ namespace SelroTro.Komponenty.TreeList
             SubItems = Enumerable.Range(0, Math.Max(subItemCount, 0)).Select(i => new ContainerListViewSubItem(ListViewItem.SubItems.Add(""))).ToList();
         }
 
-        public string Text { get => ListViewItem.Text; set => ListViewItem.Text = value; }
         public List<ContainerListViewSubItem> SubItems { get; }
         public object Tag { get; set; }
         public int Id { get; set; }
         public bool Checked { get => ListViewItem.Checked; set => ListViewItem.Checked = value; }
-        public bool Selected { get => ListViewItem.Selected; set => ListViewItem.Selected = value; }
     }
 
     public class ContainerListViewSubItem
