@@ -97,6 +97,8 @@ namespace ZbiorczeSkanowanieDostaw.Tests
         public void ScanPositionList_SpreadsTheQuantityOverTheTickedDocuments()
         {
             Load(1, 2);
+            // Nothing is left for the second line of the article on document 2, so it is not booked.
+            BazaDanych.Pozycje.Add(Pozycja(6, 2, 1, 1));
 
             var booked = _presenter.ScanPositionList(_dokumenty, new CIScanPosition { Barcode = "111", AmountOfScannedPositions = 5 });
 

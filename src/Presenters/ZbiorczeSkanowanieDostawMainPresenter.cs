@@ -131,12 +131,13 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
             List<ClDokumentPzDPozycja> pzdDospList = new List<ClDokumentPzDPozycja>();
             foreach (ContainerListViewItem item in deliveryDocumentsContainerListView.CheckedItems)
             {
-                // Once the scanned quantity is used up, the remaining checked documents are
-                // skipped.
+                // Once the scanned quantity is used up, the remaining checked documents and lines
+                // are skipped.
                 if (position.AmountOfScannedPositions <= 0) continue;
                 var selectedDoc = (ClDokumentyPzdNaglowek)item.Tag;
                 foreach (ClDokumentPzDPozycja pzdDosp in GetPosition(selectedDoc, position))
                 {
+                    if (position.AmountOfScannedPositions <= 0) break;
                     // Books at most what this line still needs; e.g. 10 scanned against 4 to
                     // collect books 4 and leaves 6 for the next line or document.
                     int qty = Utility.GetQty(position.AmountOfScannedPositions, pzdDosp.IloscDoZebrania);
