@@ -17,10 +17,12 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
         public CLKontrahent ReturnContractor()
         {
             // A new dialog is created on every call; the result is read after it closes, however
-            // it was closed.
-            _form = new FmWyborKontr(0);
-            _form.ShowDialog();
-            return _form.ZwrocWybranegoKontrahentaCalosc();
+            // it was closed, and the dialog is disposed then.
+            using (_form = new FmWyborKontr(0))
+            {
+                _form.ShowDialog();
+                return _form.ZwrocWybranegoKontrahentaCalosc();
+            }
         }
     }
 }
