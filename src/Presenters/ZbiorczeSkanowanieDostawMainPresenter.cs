@@ -127,7 +127,7 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
         public List<ClDokumentPzDPozycja> ScanPositionList(ContainerListView deliveryDocumentsContainerListView, CIScanPosition position)
         {
             // Empty array so the result check below is safe even if no position is scanned.
-            string[] playTwang = new string[] { };
+            string[] scanResult = new string[] { };
             List<ClDokumentPzDPozycja> pzdDospList = new List<ClDokumentPzDPozycja>();
             foreach (ContainerListViewItem item in deliveryDocumentsContainerListView.CheckedItems)
             {
@@ -141,7 +141,7 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
                     // Books at most what this line still needs; e.g. 10 scanned against 4 to
                     // collect books 4 and leaves 6 for the next line or document.
                     int qty = Utility.GetQty(position.AmountOfScannedPositions, pzdDosp.IloscDoZebrania);
-                    playTwang = zwDos.SkanujPozycjeDostawy(
+                    scanResult = zwDos.SkanujPozycjeDostawy(
                                                            position.Prefix,
                                                            position.Index,
                                                            position.Barcode,
@@ -151,18 +151,18 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
                                                            selectedDoc.Komis,
                                                            true
                     );
-                    if (playTwang != null && playTwang.Length != 0)
+                    if (scanResult != null && scanResult.Length != 0)
                     {
                         // "-2" in either of the first two fields means an unknown barcode and
                         // stops the whole scan; documents already booked in this loop stay booked.
-                        if (playTwang[0] == "-2" || playTwang[1] == "-2")
+                        if (scanResult[0] == "-2" || scanResult[1] == "-2")
                         {
                             throw new Exceptions.WrongBarCodeException();
                         }
                         // "-1" in the second field skips this line without consuming any of the
                         // scanned quantity.
-                        if (playTwang[1] == "-1") continue;
-                        if (playTwang[0].Contains("BŁĄD"))
+                        if (scanResult[1] == "-1") continue;
+                        if (scanResult[0].Contains("BŁĄD"))
                         {
                             throw new Exceptions.BarCodeException();
                         }
