@@ -188,11 +188,10 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
             // Positions are fetched again from the service rather than taken from the grid, so
             // quantities left to collect are current.
             ClDokumentPzDPozycja[] allPzdPositions = zwPositions.GetAllPositionsOfPzDDocuments(pzdDocumentHeader.DokspId, pzdDocumentHeader.FiliaId);
-            var barCodeArticle = new ZWArtykul().ZwrocArtykulKodKreskowy(position.Barcode);
-            SimpleArticleDto articleId = barCodeArticle;
+            SimpleArticleDto barCodeArticle = new ZWArtykul().ZwrocArtykulKodKreskowy(position.Barcode);
             // Only lines for the scanned article that still need collecting are returned; the
             // query runs lazily when enumerated.
-            return allPzdPositions.Where((w) => w.ArtId == articleId.Id && w.IloscDoZebrania > 0);
+            return allPzdPositions.Where((w) => w.ArtId == barCodeArticle.Id && w.IloscDoZebrania > 0);
         }
 
         public void OpenNewWindowFmDostawaBezSkanMP(ClDokumentyPzdNaglowek deliveryDocument)
