@@ -244,10 +244,10 @@ namespace ZbiorczeSkanowanieDostaw.Presenters
         /// <summary>
         /// Marks PZD document as fully scanned
         /// </summary>
-        /// <param name="dokstId"></param>
-        public void MarkDocumentAsFullyScanned(int dokstId)
+        /// <param name="dokspId"></param>
+        public void MarkDocumentAsFullyScanned(int dokspId)
         {
-            zwDos.UstawStatusSkanowanieZbiorczeDostaw(dokstId);
+            zwDos.UstawStatusSkanowanieZbiorczeDostaw(dokspId);
         }
     }
 }
