@@ -23,14 +23,14 @@ namespace ZbiorczeSkanowanieDostaw.Helpers
         }
 
         /// <summary>
-        /// Returns the smaller of the two; a fractional qtyScanned is truncated when it is the
+        /// Returns the smaller of the two; a fractional qtyNeeded is truncated when it is the
         /// smaller, e.g. 7 and 2.5 give 2.
         /// </summary>
-        public static int GetQty(int qtyNeeded, decimal qtyScanned)
+        public static int GetQty(int qtyScanned, decimal qtyNeeded)
         {
-            if ((qtyNeeded == qtyScanned) || (qtyNeeded < qtyScanned))
-                return qtyNeeded;
-            return (int)qtyScanned;
+            if ((qtyScanned == qtyNeeded) || (qtyScanned < qtyNeeded))
+                return qtyScanned;
+            return (int)qtyNeeded;
         }
     }
 }
